@@ -1,0 +1,3 @@
+namespace IXBEROEngine {
+    public enum BuildingState { NotPlaced, Constructing, Normal, Demolishing }
+}

@@ -1,0 +1,4 @@
+namespace IXBEROEngine {
+    public class State {
+    }
+}
