@@ -1,0 +1,3 @@
+public static class CIGEnums {
+    public enum PlingType { XP }
+}

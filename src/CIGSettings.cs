@@ -1,0 +1,5 @@
+public class CIGSettings {
+    public static readonly CIGSettings Instance = new();
+
+    public bool IsChristmas;
+}
