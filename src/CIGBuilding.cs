@@ -32,9 +32,8 @@ public abstract class CIGBuilding : HappinessBuilding {
             if (this.maxFacilities > 0) {
                 int totalAmount = CIGGameStats.Instance.NumberOf(name);
                 if (totalAmount >= maxFacilities) {
-                    // Floors the gold amount and goes through a string to get a whole decimal, so
-                    // the price is never fractional.
-                    price = new Currencies("Gold", decimal.Parse(System.Math.Floor(this.MaxFacilitiesConstructionGold).ToString()));
+                    // Floors the gold amount, so the price is never fractional.
+                    price = new Currencies("Gold", Math.Floor(this.MaxFacilitiesConstructionGold));
                 }
             } else if (price.ContainsPositive("Gold")) {
                 int totalAmount = CIGGameStats.Instance.NumberOf(name);
@@ -104,7 +103,7 @@ public abstract class CIGBuilding : HappinessBuilding {
             // 1800, and the floor is 750.
             decimal baseCash = Math.Max(10000, CIGGameState.Instance.CalculateProfitPerHour().GetValue("Cash"));
             long seconds = Math.Max(60, GetSecondsLeft());
-            return Math.Max(750, Math.Ceiling(1M * baseCash * seconds / 3600 / 10));
+            return Math.Max(750, Math.Ceiling(baseCash * seconds / 3600 / 10));
         }
     }
 
@@ -251,9 +250,9 @@ public abstract class CIGBuilding : HappinessBuilding {
         Currencies cost = UpgradeCost;
 
         if (CanUpgrade) {
-            return CIGGameState.Instance.SpendCurrencies(cost, true, (succes, spent) =>
+            return CIGGameState.Instance.SpendCurrencies(cost, true, (success, spent) =>
             {
-                if (succes) {
+                if (success) {
                     base.StartUpgrade();
                 }
             });
