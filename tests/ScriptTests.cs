@@ -9,7 +9,7 @@ using SUISS.Storage;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // The scene and singletons are shared: each test has its own names and measures changes.
-public class JobTests {
+public class ScriptTests {
     static CIGGameState Game = CIGGameState.Instance;
 
     static T Make<T>(string name, Currencies price) where T : CIGBuilding, new() {
